@@ -80,7 +80,7 @@ public class Bullet : MonoBehaviour
         }
     }
 
-    void Damage(Transform enemy)
+    protected virtual void Damage(Transform enemy)
     {
         // Objects without an Enemy component are skipped.
         Enemy e = enemy.GetComponent<Enemy>();

@@ -18,9 +18,7 @@ public class WaveSpawner : MonoBehaviour
 
     public void NextWave()
     {
-        // The handler is added on every call and never removed, so after several waves one reward
-        // runs every earlier handler too and advances the wave more than once.
-        AdsMgr.Inst.onGetReward += (string a) =>
+        AdsMgr.Inst.onGetReward = (string a) =>
         {
             wayAnim.Play("WayFadeIn");
             waveIndex++;
@@ -116,7 +114,7 @@ public class WaveSpawner : MonoBehaviour
 
             if (fastRandom < 10)
             {
-                clone.GetComponent<Enemy>().speed *= 1.3f;
+                clone.GetComponent<Enemy>().startSpeed *= 1.3f;
                 clone.GetComponent<Image>().color = Color.green;
                 clone.GetComponentsInChildren<Image>()[1].color = Color.green;
             }
