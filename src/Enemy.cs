@@ -6,7 +6,7 @@ public class Enemy : MonoBehaviour
     public float startSpeed = 10f;
     [HideInInspector]
     public float speed;
-    public int reward = 10;
+    public int reward;
 
     Transform path;
     int pointIndex;

@@ -97,7 +97,7 @@ namespace UnityEngine
                 b.Send("Update");
             }
             timers.RemoveAll(t => t.owner.destroyed);
-            foreach (Timer t in timers.ToList().Where(t => t.at <= now && t.frame < frame && !t.owner.destroyed))
+            foreach (Timer t in timers.ToList().Where(t => t.at <= now && t.frame < frame))
             {
                 if (t.routine != null)
                 {
