@@ -31,7 +31,7 @@ public class GameManagerTests : GameTest
         gm.SpeedUp();
         gm.Pause();
         Assert.True(gm.pauseMenu.activeSelf);
-        Assert.True(Played("PauseMenu: PauseFadeIn"));
+        Assert.Contains("PauseMenu: PauseFadeIn", Animator.played);
         Run(2f);
         Assert.Equal(0f, Time.timeScale);
         Assert.Empty(Enemies());

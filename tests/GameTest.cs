@@ -66,9 +66,4 @@ public abstract class GameTest
     {
         return GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<Enemy>()).ToArray();
     }
-
-    protected static bool Played(string entry)
-    {
-        return Animator.played.Contains(entry);
-    }
 }
