@@ -34,16 +34,6 @@ namespace UnityEngine
             return Alive(o) != null;
         }
 
-        public override bool Equals(object o)
-        {
-            return o is Object other && this == other;
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             GameObject copy = Instantiate(original, null);
