@@ -17,8 +17,8 @@ public class GameManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Runs every frame. When a wave ends the speed resets to 1x and the cycle index resets, so
-        // each wave starts at normal speed.
+        // Runs every frame. When a wave ends the speed resets to 1x, unless the pause menu is up, and
+        // the cycle index resets, so each wave starts at normal speed.
         if (waveSpawner.EnemiesAlive > 0)
         {
             speedUp.SetActive(true);
@@ -28,7 +28,10 @@ public class GameManager : MonoBehaviour
         {
             speedUp.SetActive(false);
             nextWave.SetActive(true);
-            Time.timeScale = 1f;
+            if (!pauseMenu.activeSelf)
+            {
+                Time.timeScale = 1f;
+            }
             currentSpeedIterator = 0;
         }
     }

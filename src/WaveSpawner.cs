@@ -67,8 +67,10 @@ public class WaveSpawner : MonoBehaviour
     {
         // One second of lead-in, then one enemy per second, so a wave of n lasts about n + 1
         // seconds.
+        // The count is kept, so a wave started during the last second spawns no more here.
+        int count = allEnemy;
         yield return new WaitForSeconds(1f);
-        for (int i = 0; i < allEnemy; i++)
+        for (int i = 0; i < count; i++)
         {
             SpawnEnemy(i);
             yield return new WaitForSeconds(1f);

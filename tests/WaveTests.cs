@@ -19,8 +19,7 @@ public class WaveTests : GameTest
         Assert.True(ws.whichWaveText.gameObject.activeSelf);
         Assert.Equal("Round 2", ws.whichWaveText.text);
 
-        // The first wave's handler must not run again.
-        Run(1.1f);
+        // The first wave's handler must not run again, nor its spawning go on into this wave.
         ws.NextWave();
         Run(0.04f);
         Assert.Equal("2 / 2", ws.alivePerAllText.text);
