@@ -155,7 +155,7 @@ public class Black : MonoBehaviour
 
     void Shoot()
     {
-        GameObject bulletGO = (GameObject)Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
+        GameObject bulletGO = Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
         Bullet bullet = bulletGO.GetComponent<Bullet>();
         bulletGO.transform.SetParent(GameObject.Find("Canvas").transform);
         bulletGO.transform.localScale = new Vector3(1, 1, 1);

@@ -149,7 +149,7 @@ public class Blue : MonoBehaviour
             return;
         }
 
-        GameObject bulletGO = (GameObject)Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
+        GameObject bulletGO = Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
         SlowBullet bullet = bulletGO.GetComponent<SlowBullet>();
         bulletGO.transform.SetParent(GameObject.Find("Canvas").transform);
         bulletGO.transform.localScale = new Vector3(1, 1, 1);

@@ -44,7 +44,7 @@ public class Bullet : MonoBehaviour
 
     void HitTarget()
     {
-        GameObject effect = (GameObject)Instantiate(impactEffect, transform.position, transform.rotation);
+        GameObject effect = Instantiate(impactEffect, transform.position, transform.rotation);
         foreach (Image img in effect.GetComponentsInChildren<Image>())
             img.color = GetComponent<Image>().color;
         effect.transform.SetParent(GameObject.Find("Canvas").transform);

@@ -79,7 +79,7 @@ public class WaveSpawner : MonoBehaviour
 
     void SpawnBoss()
     {
-        GameObject clone = (GameObject)Instantiate(enemy, spawnPoint.position, spawnPoint.rotation);
+        GameObject clone = Instantiate(enemy, spawnPoint.position, spawnPoint.rotation);
         clone.GetComponent<Enemy>().hp = CalculateBossHp();
         clone.GetComponent<Image>().color = Color.red;
         // Index 1 assumes the prefab has an Image on the root plus at least one on a child, since
@@ -91,7 +91,7 @@ public class WaveSpawner : MonoBehaviour
 
     void SpawnEnemy(int num)
     {
-        GameObject clone = (GameObject)Instantiate(enemy, spawnPoint.position, spawnPoint.rotation);
+        GameObject clone = Instantiate(enemy, spawnPoint.position, spawnPoint.rotation);
         // Same range as the enemy count, so hp grows with the wave number. The float overload is
         // not used here, so hp is an int.
         clone.GetComponent<Enemy>().hp = Random.Range(waveIndex - waveIndex / 10, waveIndex + waveIndex / 10);
