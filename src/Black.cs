@@ -158,7 +158,7 @@ public class Black : MonoBehaviour
         GameObject bulletGO = Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
         Bullet bullet = bulletGO.GetComponent<Bullet>();
         bulletGO.transform.SetParent(GameObject.Find("Canvas").transform);
-        bulletGO.transform.localScale = new Vector3(1, 1, 1);
+        bulletGO.transform.localScale = Vector3.one;
         bullet.damage = dmg;
         if (bullet != null)
         {

@@ -152,7 +152,7 @@ public class Blue : MonoBehaviour
         GameObject bulletGO = Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
         SlowBullet bullet = bulletGO.GetComponent<SlowBullet>();
         bulletGO.transform.SetParent(GameObject.Find("Canvas").transform);
-        bulletGO.transform.localScale = new Vector3(1, 1, 1);
+        bulletGO.transform.localScale = Vector3.one;
         // Slow strength and damage go to the bullet before Seek, so they apply on impact.
         bullet.slowpercent = slowpercent;
         bullet.damage = dmg;

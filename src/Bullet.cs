@@ -49,7 +49,7 @@ public class Bullet : MonoBehaviour
             img.color = GetComponent<Image>().color;
         effect.transform.SetParent(GameObject.Find("Canvas").transform);
         effect.transform.position=target.transform.position;
-        effect.transform.localScale = new Vector3(1,1,1);
+        effect.transform.localScale = Vector3.one;
         // The effect clears itself after 0.4 s.
         Destroy(effect, 0.4f);
 

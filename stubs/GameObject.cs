@@ -105,7 +105,7 @@ namespace UnityEngine
     {
         public Vector3 localPosition;
         public Quaternion rotation;
-        public Vector3 localScale = new Vector3(1, 1, 1);
+        public Vector3 localScale = Vector3.one;
         internal Transform parentTransform;
         internal List<Transform> children = new List<Transform>();
 

@@ -17,6 +17,8 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 one = new Vector3(1, 1, 1);
+
         public float magnitude
         {
             get { return (float)Math.Sqrt(x * x + y * y + z * z); }
