@@ -137,14 +137,13 @@ public class WaveSpawner : MonoBehaviour
     /// </summary>
     int CalculateBossHp()
     {
-        int curWave = waveIndex;
         float denominator = 1.0f;
 
-        if (curWave >= 30)
+        if (waveIndex >= 30)
         {
             denominator += (waveIndex - 30) / 100f;
         }
 
-        return (int)((curWave * curWave) / denominator);
+        return (int)((waveIndex * waveIndex) / denominator);
     }
 }
